@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CoinUp : MonoBehaviour
+{
+
+    public void EndAnimation()
+    {
+        this.gameObject.Recycle();
+    }
+
+}

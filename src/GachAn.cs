@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class GachAn : MonoBehaviour
+{
+
+    public GachAn()
+    {
+    }
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

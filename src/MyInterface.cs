@@ -1,0 +1,13 @@
+using Facebook.Unity;
+using UnityEngine;
+
+public interface ISkeletonAnimation
+{
+    event UpdateBonesDelegate UpdateLocal;
+    event UpdateBonesDelegate UpdateWorld;
+    event UpdateBonesDelegate UpdateComplete;
+    void LateUpdate();
+    Spine.Skeleton Skeleton { get; }
+}
+
+public delegate void UpdateBonesDelegate(SkeletonRenderer skeletonRenderer);
