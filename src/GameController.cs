@@ -515,6 +515,7 @@ public class GameController : Singleton<GameController>
         if (Coin >= 100)
         {
             Coin -= 100;
+            Life++;
             SaveLife();
             SetLife();
         }
