@@ -210,10 +210,13 @@ namespace UnityEngine
                         if (!tr[i] && ox > -reach && oy > -reach)
                             near.Add((i, j));
                     }
-                // Moves along x then y; an overlap made by this axis' move goes back along it, any other by least overlap.
-                for (int axis = 0; axis < 2; axis++)
+                // Moves along x then y in short steps (nothing tunnels through the ground); an overlap made by
+                // this axis' move goes back along it, any other by least overlap.
+                int steps = Math.Max(1, (int)Math.Ceiling(Math.Max(Math.Abs(b.velocity.x), Math.Abs(b.velocity.y)) * dt / 0.2f));
+                for (int k = 0; k < 2 * steps; k++)
                 {
-                    float m = (axis == 0 ? b.velocity.x : b.velocity.y) * dt;
+                    int axis = k % 2;
+                    float m = (axis == 0 ? b.velocity.x : b.velocity.y) * dt / steps;
                     Shift(b, mine, axis == 0 ? m : 0, axis == 0 ? 0 : m);
                     foreach (var (i, j) in near)
                     {
