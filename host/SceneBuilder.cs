@@ -419,6 +419,7 @@ public static class SceneBuilder
         var gcGo = Go("GameController");
         var gc = Add<GameController>(gcGo);
         gc.Player = p;
+        gc.Life = 3;
         var canvas = Go("Canvas");
 
         HomePage = Page("Home", "HomePage", canvas.transform, true);

@@ -32,8 +32,9 @@ public class Bird2 : Monster
         {
             _dir = -1;
         }
-        else if (transform.position.y < _start.y - FlyRange)
+        else if (transform.position.y < _start.y - FlyRange || (_dir < 0 && _rigd.velocity.y == 0))
         {
+            // Below its range, or stopped on the ground on the way down: fly back up.
             _dir = 1;
         }
         _rigd.velocity = new Vector2(0, _dir * FlySpeed);

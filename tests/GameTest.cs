@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test gets a fresh engine and save folder; Play builds the host's scene and runs its commands.
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected readonly string SaveDir;
 
@@ -18,7 +18,11 @@ public abstract class GameTest
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveDir);
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
         Engine.Reset();
+        GameController.IsTroll = false;
     }
+
+    // A script's exception is caught and logged by the engine, as Unity does: it fails the test.
+    public void Dispose() => Assert.DoesNotContain(Engine.Output, l => l.StartsWith("[exception]"));
 
     protected static GameController Gc => Singleton<GameController>.Instance;
     protected static GameData Data => Singleton<GameData>.Instance;

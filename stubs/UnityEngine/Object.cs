@@ -168,6 +168,7 @@ namespace UnityEngine
         {
             foreach (var c in comps.ToArray())
                 if (c is Behaviour b) b.Sync();
+                else if (c is Rigidbody2D r && !activeInHierarchy) r.velocity = Vector2.zero; // body left the simulation: its speed is lost, as in Unity
             foreach (var t in tr.children.ToArray())
                 if (t.gameObject.active) t.gameObject.Refresh();
         }
