@@ -109,13 +109,16 @@ public class PlayTests : GameTest
         HitFromBelow(1.31f);
         Assert.Equal(("1", "100"), (Text("CoinView"), Text("ScoreView")));
         Assert.Single(All<Stone>());
+        var walker = All<Monster1>().Single();
+        walker.transform.position = new Vector3(3.6f, -0.1f);
         HitFromBelow(2.99f, 0.3f);
         Assert.Contains("200", Pops);
-        Assert.Equal(("2", "300"), (Text("CoinView"), Text("ScoreView")));
+        Assert.False(walker.IsLife);
+        Assert.Equal(("2", "400"), (Text("CoinView"), Text("ScoreView")));
         Big();
         HitFromBelow(1.31f, 0.3f);
         Assert.Contains("50", Pops);
-        Assert.Equal("1350", Text("ScoreView"));
+        Assert.Equal("1450", Text("ScoreView"));
         Assert.Empty(All<Stone>());
         Assert.Single(All<StoneBreak>());
     }
