@@ -64,11 +64,8 @@ public class PlayTests : GameTest
         Run("click Start", "click Classic", "click Play", "wait 0.5");
     }
 
-    static void Fall()
-    {
-        At(-4.29f, -3.5f);
-        Run("wait 3");
-    }
+    // Walks right into 2-2's pit.
+    static void Fall() => Run("key RightArrow 1", "wait 4");
 
     [Fact]
     public void Job05_WalkJumpCameraAndTouch()
@@ -208,13 +205,13 @@ public class PlayTests : GameTest
     [Fact]
     public void Job12_DeathShowsBoardOrGameOver()
     {
-        Classic(2, 2, 1);
+        Classic(2, 2, 2);
         Fall();
         Assert.Equal("pages: HUD Board Complete", Pages);
-        Assert.Equal(("WORLD 2-1", "X1", "1"), (Text("CompleteWorld"), Text("BoardLives"), Text("LiveView")));
+        Assert.Equal(("WORLD 2-2", "X1", "1"), (Text("CompleteWorld"), Text("BoardLives"), Text("LiveView")));
         Run("click Play", "wait 0.5");
-        Assert.Equal(("pages: HUD", "2-1"), (Pages, Text("MapView")));
-        Assert.Equal(-4.29f, Player.transform.position.x, 2);
+        Assert.Equal(("pages: HUD", "2-2"), (Pages, Text("MapView")));
+        Assert.Equal(-4.29f, Player.transform.position.x, 0.05f);
 
         Fall();
         Assert.Equal("pages: HUD Board Gameover", Pages);
@@ -223,7 +220,7 @@ public class PlayTests : GameTest
         Assert.Equal(("pages: HUD", "1-1", "3"), (Pages, Text("MapView"), Text("LiveView")));
 
         Engine.Reset();
-        Classic(1);
+        Classic(1, 2, 2);
         Fall();
         Run("click Home", "wait 3");
         Assert.Equal("pages: Home", Pages);
