@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -243,7 +242,7 @@ public class WorldTests : GameTest
         {
             Build();
             Run("click MoreGames");
-            for (int i = 0; i < 250 && !Logged("[url]"); i++) { Run("wait 0.017"); Thread.Sleep(20); }
+            Run("wait 0.1");
             Assert.Equal(1, Count(url));
             Assert.Equal("https://store.example/more-games", PlayerPrefs.GetString("link_store"));
             StudioApiServer.Stop();

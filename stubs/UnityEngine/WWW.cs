@@ -1,4 +1,5 @@
-// Stand-in for Unity's web request (UnityEngine.WWW): a real HTTP GET on a background task; written for this project.
+// Stand-in for Unity's web request (UnityEngine.WWW): a real HTTP GET, finished within the frame that asks for it
+// (the host plays frames faster than real time); written for this project.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -8,7 +9,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-        volatile bool done;
+        bool done;
         string err, body = string.Empty;
 
         public WWW(string url)
@@ -23,7 +24,7 @@ namespace UnityEngine
                     uri.Port = int.Parse(kv[2]);
                 }
             }
-            Task.Run(() => Get(uri.Uri));
+            Task.Run(() => Get(uri.Uri)).Wait();
         }
 
         public bool isDone => done;
