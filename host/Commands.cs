@@ -135,9 +135,16 @@ public static class Commands
         foreach (var pg in SceneBuilder.Pages)
             if (pg.Value != null && Visible(pg.Value.transform))
                 sb.Append(' ').Append(pg.Key);
-        foreach (var t in SceneBuilder.Texts)
-            if (t != null && Visible(t) && !string.IsNullOrEmpty(t.text))
+        foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
+            if (Visible(t) && !string.IsNullOrEmpty(t.text))
                 sb.Append('\n').Append(t.gameObject.name).Append(": ").Append(t.text.Replace("\r", "").Replace("\n", " / "));
+        foreach (var m in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+            if (!string.IsNullOrEmpty(m.text))
+            {
+                var at = m.transform.position;
+                sb.Append('\n').Append(m.gameObject.name).Append(" at x=").Append(at.x.ToString("0.00", Inv))
+                    .Append(" y=").Append(at.y.ToString("0.00", Inv)).Append(": ").Append(m.text);
+            }
         var gc = Singleton<GameController>.Instance;
         if (gc == null)
             return sb.ToString();

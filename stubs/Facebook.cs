@@ -39,10 +39,10 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
-        static void Answer<T>(string asked, FacebookDelegate<T> callback) where T : IResult
+        static void Answer<T>(string asked, FacebookDelegate<T> callback, Result answer = null) where T : IResult
         {
             Engine.Log("[facebook] " + asked);
-            callback?.Invoke((T)(IResult)new Result());
+            callback?.Invoke((T)(IResult)(answer ?? new Result()));
         }
 
         public static void Init(InitDelegate onInit, HideUnityDelegate onHideUnity)
@@ -66,8 +66,15 @@ namespace Facebook.Unity
         public static void ShareLink(Uri contentURL, string title, string description, Uri photoURL, FacebookDelegate<IShareResult> callback) =>
             Answer("share link " + contentURL, callback);
 
-        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback) =>
-            Answer("API " + method + " " + query, callback);
+        // A query that asks for friends gets the signed-in local user's friends, named by the FACEBOOK_FRIENDS setting.
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
+        {
+            var answer = new Result();
+            if (IsLoggedIn && query.Contains("friends"))
+                foreach (string name in (Environment.GetEnvironmentVariable("FACEBOOK_FRIENDS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                    answer.ResultList.Add(name);
+            Answer("API " + method + " " + query, callback, answer);
+        }
 
         public static class Mobile
         {

@@ -17,6 +17,7 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(SaveDir);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveDir);
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", null);
+        Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", null);
         Engine.Reset();
         GameController.IsTroll = false;
     }

@@ -254,8 +254,7 @@ public class PlayTests : GameTest
 
         Engine.Reset();
         StartLevel("11");
-        var number = All<ChuiOng>().Single(p => p.Map == "level1_2").GetComponentInChildren<TextMesh>();
-        Assert.True(number.gameObject.activeInHierarchy && number.text == "1");
+        Assert.Contains("\nNumber at x=16.15 y=-1.08: 1\n", Show());
         PipeDown(16.15f);
         Assert.Equal("1-2", Text("MapView"));
     }

@@ -221,6 +221,7 @@ public class WorldTests : GameTest
     public void Job22_FacebookSignsInSharesAndInvites()
     {
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+        Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "Lan,Minh");
         Build();
         Assert.True(Logged("[facebook] app link"));
         Run("click Facebook");
@@ -229,7 +230,8 @@ public class WorldTests : GameTest
         Run("click Invite");
         Assert.True(Logged("[facebook] API GET /me?fields=id,first_name,friends"));
         Assert.True(Logged("[facebook] app invite https://fb.me/"));
-        Assert.Equal(0, GameObject.Find("Grid").transform.childCount);
+        Assert.Equal(2, GameObject.Find("Grid").transform.childCount);
+        Assert.Contains("(Clone): Lan\nNew Game Object(Clone): Minh\n", Show());
     }
 
     [Fact]
