@@ -279,12 +279,21 @@ public class PlayTests : GameTest
     [Theory]
     [InlineData(-1.68f, "200")]
     [InlineData(-0.39f, "600")]
-    [InlineData(1.5f, "5000")]
     public void FlagScoreGrowsWithHeight(float y, string score)
     {
         StartLevel("11");
         At(18.8f, y);
         Run("key RightArrow 0.3", "wait 0.15");
         Assert.Contains(score, Pops);
+    }
+
+    // 6-1's steps: from the top one a running jump touches the pole in its top band.
+    [Fact]
+    public void FlagTopBandIsReachedFromTheSteps()
+    {
+        StartLevel("61");
+        Run("key RightArrow 1", "wait 0.3", "key Space 0.4", "wait 1");
+        Run("key RightArrow 0.45", "key Space 0.4", "wait 1", "key RightArrow 0.6", "key Space 0.4", "wait 1");
+        Assert.Contains("5000", Pops);
     }
 }

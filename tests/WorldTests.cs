@@ -181,7 +181,11 @@ public class WorldTests : GameTest
         Assert.Contains("TrollLevels", Pages);
         Run("click Troll1", "wait 0.5");
         Assert.Equal("T-1", Txt("MapView"));
-        Run("key RightArrow 1", "wait 9");
+        Run("key RightArrow 1", "wait 4");
+        Assert.Equal(2, PlayerPrefs.GetInt("TrollLive1"));
+        Run("click Play", "wait 0.5");
+        Assert.Equal(("T-1", "2"), (Txt("MapView"), Txt("LiveView")));
+        Run("key RightArrow 2.5", "wait 0.25", "key Space 0.4", "wait 9");
         Assert.Contains("Complete", Pages);
         Assert.Equal(new List<int> { 1, 1, 0, 0, 0 }, ReadWriteFile.Read<List<int>>("TrollMap"));
         Run("click Play", "wait 0.5");
@@ -196,16 +200,10 @@ public class WorldTests : GameTest
     static string Icons() => string.Join(" ", Gc.TrolsItem.Select(t => t.GetComponent<Image>().sprite.name));
 
     [Fact]
-    public void TrollRules_UnlockOnlyTheNextWrapAndKeepLivesPerLevel()
+    public void TrollRules_UnlockOnlyTheNextAndWrap()
     {
         Build();
         Run("click Start", "click Troll", "click Troll1", "wait 0.5");
-        Player.KillPlayer();
-        Run("wait 3");
-        Assert.Equal(2, PlayerPrefs.GetInt("TrollLive1"));
-        Run("click Play", "wait 0.5");
-        Assert.Equal("T-1", Txt("MapView"));
-        Assert.Equal("2", Txt("LiveView"));
         Gc.CheckSaveTrollMap();
         Gc.CurLevel = 5;
         Gc.CheckSaveTrollMap();
@@ -285,8 +283,7 @@ public class WorldTests : GameTest
         for (int i = 1; i <= 7; i++)
         {
             int before = Count(ad);
-            Player.KillPlayer();
-            Run("wait 3");
+            Run("key RightArrow 1", "wait 4");
             if (Count(ad) > before)
                 adAt.Add(i);
             Run("click Play", "wait 0.5");
