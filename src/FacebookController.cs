@@ -125,7 +125,7 @@ public class FacebookController : MonoBehaviour
         {
             foreach (var item in result.ResultList)
             {
-                var game = GameObject.Instantiate(new GameObject());
+                var game = new GameObject();
                 game.transform.parent = GameObject.Find("Grid").transform;
                 game.AddComponent<Text>().text =item.ToString();
             }

@@ -25,6 +25,10 @@ public class Moregame : MonoBehaviour {
 			_doc.LoadXml(www.text);
 			XmlNodeList list = _doc.LastChild.ChildNodes;
 			XmlNode dataNode = list[ 1 ];
+			System.Uri store;
+			if(!System.Uri.TryCreate(dataNode.SelectSingleNode("link_store").InnerText, System.UriKind.Absolute, out store) || (store.Scheme != "https" && store.Scheme != "http")){
+				yield break;
+			}
 			PlayerPrefs.SetString("link_store",dataNode.SelectSingleNode("link_store").InnerText);
 			Application.OpenURL(PlayerPrefs.GetString("link_store"));
 		}

@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -229,7 +233,7 @@ public class WorldTests : GameTest
         Assert.True(Logged("[facebook] API GET /me?fields=id,first_name,friends"));
         Assert.True(Logged("[facebook] app invite https://fb.me/"));
         Assert.Equal(2, GameObject.Find("Grid").transform.childCount);
-        Assert.Contains("(Clone): Lan\nNew Game Object(Clone): Minh\n", Show());
+        Assert.Contains("New Game Object: Lan\nNew Game Object: Minh\n", Show());
     }
 
     [Fact]
@@ -248,12 +252,42 @@ public class WorldTests : GameTest
             StudioApiServer.Stop();
             Run("click MoreGames");
             Assert.Equal(2, Count(url));
+
+            // An answer whose link_store is no web address: nothing is kept or opened.
+            Environment.SetEnvironmentVariable("UNITY_HOSTS", "api.studio.example=127.0.0.1:" + AnswerOnce("<response><status>ok</status><more_games><link_store></link_store></more_games></response>"));
+            PlayerPrefs.SetString("link_store", string.Empty);
+            Run("click MoreGames", "wait 0.1");
+            Assert.Equal(0, Count("[url] "));
+            Assert.Equal(string.Empty, PlayerPrefs.GetString("link_store"));
         }
         finally
         {
             StudioApiServer.Stop();
             Environment.SetEnvironmentVariable("UNITY_HOSTS", null);
         }
+    }
+
+    // A loopback server that answers one GET with the given body.
+    static int AnswerOnce(string body)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Task.Run(() =>
+        {
+            using (TcpClient client = listener.AcceptTcpClient())
+            {
+                NetworkStream stream = client.GetStream();
+                var reader = new StreamReader(stream);
+                while (!string.IsNullOrEmpty(reader.ReadLine()))
+                {
+                }
+                byte[] data = Encoding.UTF8.GetBytes(body);
+                stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: " + data.Length + "\r\nConnection: close\r\n\r\n"));
+                stream.Write(data);
+            }
+            listener.Stop();
+        });
+        return ((IPEndPoint)listener.LocalEndpoint).Port;
     }
 
     [Fact]
