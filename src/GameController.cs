@@ -67,7 +67,7 @@ public class GameController : Singleton<GameController>
 	        CameraFollow();
 	    }
 
-	    if (Input.GetKey(KeyCode.N))
+	    if (Input.GetKeyDown(KeyCode.N))
 	    {
 	        CreateNewLevel();
 	    }
@@ -127,10 +127,10 @@ public class GameController : Singleton<GameController>
         ChuiVao = false;
         if (!QuaMan)
         {
-            QuaMan = false;
 	        Player.IsChild = true;//set bình thường
 	        Player.CanAttack = false;
         }
+        QuaMan = false;
 
         if (Player.IsChild){
             Player.SetChild();//set lại là nhân vật nhỏ
@@ -150,6 +150,7 @@ public class GameController : Singleton<GameController>
             GameBoard.gameObject.SetActive(false);
             HomePage.SetActive(false);
             SelectLevelTrollPage.SetActive(false);
+            Life = PlayerPrefs.GetInt("TrollLive" + level, 3);
             CreateTrollLevel(level);
         }
         
@@ -198,10 +199,10 @@ public class GameController : Singleton<GameController>
         ChuiVao = false;
         if (!QuaMan)
         {
-            QuaMan = false;
             Player.IsChild = true;//set bình thường
             Player.CanAttack = false;
         }
+        QuaMan = false;
 
         if (Player.IsChild)
         {
@@ -236,7 +237,7 @@ public class GameController : Singleton<GameController>
             _oldX = Player.Trans.position.x;
         }
         Singleton<GameData>.Instance.bg1.material.mainTextureOffset += new Vector2((_camTrans.position.x - _camOldPos.x) * 0.01f, 0);//hiệu ứng di chuyển nền
-        Singleton<GameData>.Instance.bg1.material.mainTextureOffset += new Vector2((_camTrans.position.x - _camOldPos.x) * 0.02f, 0);//hiệu ứng di chuyển nền
+        Singleton<GameData>.Instance.bg2.material.mainTextureOffset += new Vector2((_camTrans.position.x - _camOldPos.x) * 0.02f, 0);//hiệu ứng di chuyển nền
         _camOldPos = _camTrans.position;
     }
 
@@ -260,6 +261,10 @@ public class GameController : Singleton<GameController>
         SoundController.Instance.PlaySound(SoundTypes.Click);
         Time.timeScale = 1;
         string mapText = LevelInput.text;
+        if (mapText.Length < 2 || !char.IsDigit(mapText[0]) || !char.IsDigit(mapText[1]))
+        {
+            return;
+        }
         CurLevel = Convert.ToInt32(mapText[1].ToString());
         CurState = Convert.ToInt32(mapText[0].ToString());
         CreateNewLevel();
@@ -287,7 +292,7 @@ public class GameController : Singleton<GameController>
     //Lưu mạng sống người chơi map troll
     public void SaveTrollLive()
     {
-        PlayerPrefs.SetInt("TrollLive" + CurLevel,PlayerPrefs.GetInt("TrollLive")-1);
+        PlayerPrefs.SetInt("TrollLive" + CurLevel,PlayerPrefs.GetInt("TrollLive" + CurLevel, 3)-1);
     }
     #endregion
 

@@ -169,6 +169,9 @@ public class PlayTests : GameTest
         Assert.True(Player.BatTu);
         Run("wait 2");
         Assert.False(Player.BatTu);
+        // N reloads 1-2 (reached by the pipe) and the power-ups are gone.
+        Run("key N", "wait 0.3");
+        Assert.True(Player.IsChild && !Player.CanAttack);
     }
 
     [Fact]
