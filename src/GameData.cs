@@ -105,7 +105,7 @@ public class GameData : Singleton<GameData>
 
         bg1.material.SetTextureOffset("_MainTex", Vector2.zero);
 
-        bg1.material.SetTextureOffset("_MainTex", Vector2.zero);
+        bg2.material.SetTextureOffset("_MainTex", Vector2.zero);
     }
 
     public void LoadTiles(int map)

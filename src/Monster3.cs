@@ -84,6 +84,7 @@ public class Monster3 : Monster
             if (coll.tag == "Active")
             {
                 
+                Singleton<GameData>.Instance.MonsterMay.Remove(gameObject);
                 gameObject.Recycle();
             }
         }

@@ -293,6 +293,7 @@ public class Player : MonoBehaviour {
             Singleton<GameData>.Instance.CreateScoreUp(c.transform.position, 1000, false);
             c.Recycle();
             BatTu = true;
+            StopCoroutine("NhapNhaySao");
             ShowProtect(10);
         } else if (c.tag == "HideBox") {
             if (_rigd.velocity.y > 0) {
@@ -465,7 +466,7 @@ public class Player : MonoBehaviour {
             dan.localScale = new Vector3(0.55f, 0.55f);
             var rigd = dan.GetComponent<Rigidbody2D>();
             rigd.velocity = _rigd.velocity;
-            rigd.AddForce(_aniTrans.transform.localScale.x>0 ? new Vector2(300, 200) : new Vector2(-300, 300));
+            rigd.AddForce(_aniTrans.transform.localScale.x>0 ? new Vector2(300, 200) : new Vector2(-300, 200));
             StartCoroutine(EndAttack());
         }
     }
@@ -591,6 +592,7 @@ public class Player : MonoBehaviour {
                 _aniTrans.GetComponent<SpriteRenderer>().color = Color.white;
                 isProtected = false;
                 BatTu = false;
+                TienProtect.Instance.gameObject.SetActive(false);
                 yield break;
             }
             if (time <=8) {

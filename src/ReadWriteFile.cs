@@ -15,7 +15,7 @@ public class ReadWriteFile
         try
         {
             BinaryFormatter binary = new BinaryFormatter();
-            FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + defaultExtention);
+            using FileStream file = File.Create(Application.persistentDataPath + "/" + fileName + defaultExtention);
             binary.Serialize(file, data);
             file.Close();
         }
@@ -30,7 +30,7 @@ public class ReadWriteFile
         if (File.Exists(Application.persistentDataPath + "/" + fileName + defaultExtention))
         {
             BinaryFormatter binary = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/" + fileName + defaultExtention, FileMode.Open);
             T data = (T)binary.Deserialize(file);
             file.Close();
             return data;
