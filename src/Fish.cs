@@ -17,7 +17,7 @@ public class Fish : MonoBehaviour
 
     void Update()
     {
-        _angle.z = Mathf.Atan2(transform.position.y - _oldPos.y, transform.position.x - _oldPos.x) * 57.29578f;
+        _angle.z = Mathf.Atan2(transform.position.y - _oldPos.y, transform.position.x - _oldPos.x) * Mathf.Rad2Deg;
         if (_angle.z != 0)
         {
             transform.eulerAngles = _angle;

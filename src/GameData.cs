@@ -202,7 +202,7 @@ public class GameData : Singleton<GameData>
                 if (rs.Contains("_"))
                 {
                     var trans = obj.transform.GetChild(0);
-                    trans.GetComponent<TextMesh>().text = rs.Replace("level", string.Empty).Split('_')[0].ToString();
+                    trans.GetComponent<TextMesh>().text = rs.Replace("level", string.Empty).Split('_')[0];
                     trans.gameObject.SetActive(true);
                 }
             }
@@ -251,8 +251,8 @@ public class GameData : Singleton<GameData>
     {
         if (id != "0")
         {
-            _pos.y = -r * 0.56f + _center.y;
-            _pos.x = c * 0.56f + _center.x;
+            _pos.y = -r * TiledSize + _center.y;
+            _pos.x = c * TiledSize + _center.x;
 			var go = MapTile.Spawn(_pos);
             go.transform.SetParent(transform);
             var sprite = go.GetComponent<SpriteRenderer>();
@@ -275,8 +275,8 @@ public class GameData : Singleton<GameData>
     {
         if (id != "0")
         {
-            _pos.y = -r * 0.56f + _center.y;
-            _pos.x = c * 0.56f + _center.x;
+            _pos.y = -r * TiledSize + _center.y;
+            _pos.x = c * TiledSize + _center.x;
             GameObject go = null;
             switch (id)
             {
@@ -343,7 +343,7 @@ public class GameData : Singleton<GameData>
                     go.GetComponent<HiddenBox>().Type = 3;
                     go.GetComponentInChildren<SpriteRenderer>().sprite = Stone1Sprite;
                     go.GetComponent<BoxCollider2D>().isTrigger = false;
-                    go.gameObject.layer = LayerMask.NameToLayer("Ground");
+                    go.layer = LayerMask.NameToLayer("Ground");
                     break;
                 case "18":
                     go = SecretBox.Spawn(_pos);
@@ -404,8 +404,8 @@ public class GameData : Singleton<GameData>
     {
         if (id != "0")
         {
-            _pos.y = -r * 0.56f + _center.y;
-            _pos.x = c * 0.56f + _center.x;
+            _pos.y = -r * TiledSize + _center.y;
+            _pos.x = c * TiledSize + _center.x;
             GameObject go = null;
             switch (id)
             {
@@ -418,7 +418,7 @@ public class GameData : Singleton<GameData>
                     go.name = "Bird";
                     break;
                 case "28":
-                    go = Monster2.Spawn(_pos); ;
+                    go = Monster2.Spawn(_pos);
                     go.name = "Monster2";
                     break;
                 case "27":
@@ -463,7 +463,7 @@ public class GameData : Singleton<GameData>
     }
     public void CreateSao(Vector2 pos, int type)
     {
-        var go = Sao.Spawn(pos + new Vector2(0, 0.56f));
+        var go = Sao.Spawn(pos + new Vector2(0, TiledSize));
         go.transform.SetParent(transform);
     }
     public void CreateCoinUp(Vector2 pos)
