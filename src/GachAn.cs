@@ -3,10 +3,6 @@ using UnityEngine;
 public class GachAn : MonoBehaviour
 {
 
-    public GachAn()
-    {
-    }
-
     void Start()
     {
 

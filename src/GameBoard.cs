@@ -92,7 +92,7 @@ public class GameBoard : MonoBehaviour
     public void GameoverToHome()
     {
         SoundController.Instance.PlaySound(SoundTypes.Click);
-        base.CancelInvoke("AutoBackHome");
+        CancelInvoke("AutoBackHome");
         Gameover.SetActive(false);
         this.gameObject.SetActive(false);
         Singleton<GameController>.Instance.HomePage.SetActive(true);

@@ -31,7 +31,7 @@ public static class ObjectPoolExtensions
         }
         if (obj == null)
         {
-            obj = (GameObject)Object.Instantiate(prefab);
+            obj = Object.Instantiate(prefab);
             _prefabs[obj] = prefab;
         }
         obj.transform.position = position;

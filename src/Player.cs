@@ -466,7 +466,7 @@ public class Player : MonoBehaviour {
             dan.localScale = new Vector3(0.55f, 0.55f);
             var rigd = dan.GetComponent<Rigidbody2D>();
             rigd.velocity = _rigd.velocity;
-            rigd.AddForce(_aniTrans.transform.localScale.x>0 ? new Vector2(300, 200) : new Vector2(-300, 200));
+            rigd.AddForce(_aniTrans.localScale.x>0 ? new Vector2(300, 200) : new Vector2(-300, 200));
             StartCoroutine(EndAttack());
         }
     }

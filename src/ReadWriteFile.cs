@@ -6,10 +6,6 @@ public class ReadWriteFile
 {
     public const string defaultExtention = ".sk";
 
-    public ReadWriteFile()
-    {
-    }
-
     public static void Save<T>(T data, string fileName)
     {
         try
