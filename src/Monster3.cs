@@ -106,12 +106,12 @@ public class Monster3 : Monster
             GetComponentInChildren<Animator>().Play("Die2");
             _rigd.velocity = Vector2.zero;
             CanAttack = false;
-            Singleton<GameController>.Instance.Player.ABCJump();
+            Singleton<GameController>.Instance.Player.StompJump();
         }
         else if (IsCicleMove)
         {
             
-            Singleton<GameController>.Instance.Player.ABCJump();
+            Singleton<GameController>.Instance.Player.StompJump();
             IsCicleMove = false;
             _rigd.velocity = Vector2.zero;
             GetComponentInChildren<Animator>().Play("Die2");
@@ -119,7 +119,7 @@ public class Monster3 : Monster
         }
         else
         {
-            Singleton<GameController>.Instance.Player.ABCJump();
+            Singleton<GameController>.Instance.Player.StompJump();
             if (Singleton<GameController>.Instance.Player.transform.position.x > transform.position.x)
             {
                 Faster.x = -Mathf.Abs(Faster.x);

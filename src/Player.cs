@@ -428,7 +428,7 @@ public class Player : MonoBehaviour {
         _rigd.velocity = Vector2.zero;
         _rigd.AddForce(new Vector2(0, luc));
     }
-    public void ABCJump()
+    public void StompJump()
     {
         _rigd.velocity = Vector2.zero;
         _rigd.AddForce(new Vector2(0, 100));
