@@ -18,7 +18,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job01_StartShowsMenuAndPlaysMusicUnlessOff()
+    public void StartShowsMenuAndPlaysMusicUnlessOff()
     {
         Build();
         Assert.Equal("pages: Home", Pages);
@@ -34,7 +34,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job02_ModePageOpensAndCloses()
+    public void ModePageOpensAndCloses()
     {
         Build();
         Run("click Start");
@@ -46,7 +46,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job03_ClassicPlaysSavedLevel()
+    public void ClassicPlaysSavedLevel()
     {
         Prefs(("CState", 2), ("CLife", 4), ("CScore", 700));
         Build();
@@ -68,7 +68,7 @@ public class MenuTests : GameTest
 
     // The code is two digits, the world then the level.
     [Fact]
-    public void Job04_LevelByCode()
+    public void LevelByCode()
     {
         StartLevel("12");
         Assert.Equal("pages: HUD", Pages);
@@ -77,7 +77,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job17_PauseFreezesContinueResumesHomeLeaves()
+    public void PauseFreezesContinueResumesHomeLeaves()
     {
         StartLevel("11");
         Run("wait 1");
@@ -103,7 +103,7 @@ public class MenuTests : GameTest
 
     // 6-3 is a short strip with the flag at column 6: once it is touched, Escape does not pause.
     [Fact]
-    public void Job17_NoPauseAfterWin()
+    public void NoPauseAfterWin()
     {
         StartLevel("63");
         Run("key RightArrow 1", "wait 1");
@@ -115,7 +115,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job18_BoardBackReturnsToMenu()
+    public void BoardBackReturnsToMenu()
     {
         Build();
         Run("click Start", "click Classic", "click Back");
@@ -124,7 +124,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job19_ResetAsksThenResetsAndPlays()
+    public void ResetAsksThenResetsAndPlays()
     {
         Prefs(("CState", 3), ("CLevel", 2), ("CLife", 1), ("CScore", 900), ("CCoin", 40));
         Build();
@@ -141,7 +141,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job21_MusicButtonTurnsSoundOffAndOn()
+    public void MusicButtonTurnsSoundOffAndOn()
     {
         Build();
         var icon = GameObject.Find("Music").GetComponent<Image>();
@@ -165,7 +165,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job26_QuitEndsTheProgram()
+    public void QuitEndsTheProgram()
     {
         Build();
         Assert.False(Engine.QuitRequested);
@@ -175,7 +175,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job27_KeyNReloadsTheLevel()
+    public void KeyNReloadsTheLevel()
     {
         StartLevel("11");
         Run("key RightArrow 0.8", "wait 1");

@@ -68,7 +68,7 @@ public class PlayTests : GameTest
     static void Fall() => Run("key RightArrow 1", "wait 4");
 
     [Fact]
-    public void Job05_WalkJumpCameraAndTouch()
+    public void WalkJumpCameraAndTouch()
     {
         StartLevel("11");
         var cam = Camera.main.transform;
@@ -92,7 +92,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job06_CoinGivesCoinAndScore()
+    public void CoinGivesCoinAndScore()
     {
         StartLevel("11");
         Run("key RightArrow 0.6", "wait 1");
@@ -100,7 +100,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job07_BricksAndBoxesHitFromBelow()
+    public void BricksAndBoxesHitFromBelow()
     {
         StartLevel("11");
         HitFromBelow(1.31f);
@@ -121,7 +121,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job07_HiddenBoxMushroomBrickAndMultiCoinBrick()
+    public void HiddenBoxMushroomBrickAndMultiCoinBrick()
     {
         StartLevel("12");
         var hidden = All<HiddenBox>().First(h => h.Type == 2);
@@ -143,7 +143,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job08_MushroomFireOneUpAndStar()
+    public void MushroomFireOneUpAndStar()
     {
         StartLevel("11");
         Big();
@@ -175,7 +175,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job09_FireThrowsTwoBulletsAtMostAndKillsAWalker()
+    public void FireThrowsTwoBulletsAtMostAndKillsAWalker()
     {
         Fire();
         At(5.3f);
@@ -189,7 +189,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job11_HurtShrinksWithProtectionThenKills()
+    public void HurtShrinksWithProtectionThenKills()
     {
         StartLevel("11");
         Big();
@@ -206,7 +206,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job12_DeathShowsBoardOrGameOver()
+    public void DeathShowsBoardOrGameOver()
     {
         Classic(2, 2, 2);
         Fall();
@@ -230,7 +230,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job13_TimerRunsOutCostsALife()
+    public void TimerRunsOutCostsALife()
     {
         StartLevel("11");
         Run("wait 1.6");
@@ -248,7 +248,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job14_PipesLoadSubMapAndNextLevel()
+    public void PipesLoadSubMapAndNextLevel()
     {
         StartLevel("11");
         PipeDown(13.35f);
@@ -263,7 +263,7 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void Job15_FlagScoresSlidesAndCompletes()
+    public void FlagScoresSlidesAndCompletes()
     {
         StartLevel("11");
         At(18.8f);

@@ -36,7 +36,7 @@ public class WorldTests : GameTest
     [Theory]
     [InlineData("42")] [InlineData("13")] [InlineData("31")] [InlineData("22")] [InlineData("43")] [InlineData("41")]
     [InlineData("23")] [InlineData("51")] [InlineData("24")] [InlineData("32")] [InlineData("21")] [InlineData("33")]
-    public void Job10_EnemiesBehave(string level)
+    public void EnemiesBehave(string level)
     {
         StartLevel(level);
         switch (level)
@@ -141,7 +141,7 @@ public class WorldTests : GameTest
     [Theory]
     [InlineData("14")]
     [InlineData("84")]
-    public void Job16_KeyEndsTheWorldWithTheStory(string level)
+    public void KeyEndsTheWorldWithTheStory(string level)
     {
         StartLevel(level);
         Run("key RightArrow 1", "wait 4.5");
@@ -174,7 +174,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Job20_TrollLevelsOpenOneByOne()
+    public void TrollLevelsOpenOneByOne()
     {
         Build();
         Run("click Start", "click Troll");
@@ -220,7 +220,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Job22_FacebookSignsInSharesAndInvites()
+    public void FacebookSignsInSharesAndInvites()
     {
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
         Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", "Lan,Minh");
@@ -237,7 +237,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Job23_MoreGamesAsksTheApiOnceThenOpensTheKeptLink()
+    public void MoreGamesAsksTheApiOnceThenOpensTheKeptLink()
     {
         const string url = "[url] https://store.example/more-games";
         int port = StudioApiServer.Start();
@@ -291,7 +291,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Job24_AboutAndSettingsLinkOpenAndTheBoardCloses()
+    public void AboutAndSettingsLinkOpenAndTheBoardCloses()
     {
         Build();
         Run("click About", "click Settings", "click SettingsLink", "click SettingsClose", "wait 0.5");
@@ -303,7 +303,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Job25_AdsAtPauseLevelEndAndEveryThirdTrollGameOver()
+    public void AdsAtPauseLevelEndAndEveryThirdTrollGameOver()
     {
         const string ad = "[ads] interstitial";
         StartLevel("53");
@@ -327,7 +327,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void Job28_EffectsEndByThemselves()
+    public void EffectsEndByThemselves()
     {
         StartLevel("11");
         Assert.Equal("Background", Data.bg2.sortingLayerName);
