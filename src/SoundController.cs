@@ -57,63 +57,63 @@ public class SoundController : MonoBehaviour
         switch (type)
         {
             case SoundTypes.Flagpole:
-                GetAudioSource(Flagpole);
+                PlayClip(Flagpole);
                 break;
             case SoundTypes.PlayerFal:
-                GetAudioSource(PlayerFal);
+                PlayClip(PlayerFal);
                 break;
             case SoundTypes.Bump:
-                GetAudioSource(Bump);
+                PlayClip(Bump);
                 break;
             case SoundTypes.Pause:
-                GetAudioSource(Pause);
+                PlayClip(Pause);
                 break;
             case SoundTypes.Pipe:
-                GetAudioSource(Pipe);
+                PlayClip(Pipe);
                 break;
             case SoundTypes.SmallJump:
-                GetAudioSource(SmallJump);
+                PlayClip(SmallJump);
                 break;
             case SoundTypes.Firework:
-                GetAudioSource(Firework);
+                PlayClip(Firework);
                 break;
             case SoundTypes.Fire:
-                GetAudioSource(Fire);
+                PlayClip(Fire);
                 break;
             case SoundTypes.PlayerDie:
-                GetAudioSource(PlayerDie);
+                PlayClip(PlayerDie);
                 break;
             case SoundTypes.BigJump:
-                GetAudioSource(BigJump);
+                PlayClip(BigJump);
                 break;
             case SoundTypes.HitCoin:
-                GetAudioSource(HitCoin);
+                PlayClip(HitCoin);
                 break;
             case SoundTypes.StoneBreak:
-                GetAudioSource(StoneBreak);
+                PlayClip(StoneBreak);
                 break;
             case SoundTypes.Mushroom:
-                GetAudioSource(Mushroom);
+                PlayClip(Mushroom);
                 break;
             case SoundTypes.MushroomAppear:
-                GetAudioSource(MushroomAppear);
+                PlayClip(MushroomAppear);
                 break;
             case SoundTypes.GameComplete:
-                GetAudioSource(GameComplete);
+                PlayClip(GameComplete);
                 break;
             case SoundTypes.Gameover:
-                GetAudioSource(Gameover);
+                PlayClip(Gameover);
                 break;
             case SoundTypes.Click:
-                GetAudioSource(Click);
+                PlayClip(Click);
                 break;
             case SoundTypes.KillMonster:
-                GetAudioSource(KillMonster);
+                PlayClip(KillMonster);
                 break;
         }
     }
 
-    public void GetAudioSource(AudioClip sound)
+    public void PlayClip(AudioClip sound)
     {
         foreach (var a in AudioSources)
         {
